@@ -114,6 +114,11 @@ public class ObjectSetCollider : MonoBehaviour {
 		hideObjects.Clear();
 	}
 	
+	// iTween's oncomplete of the fade above: the shaders go back once the objects are visible
+	void AppearComplete(GameObject obj) {
+		StartCoroutine(AppearObjectAll());
+	}
+	
 	void OnTriggerExit(Collider coll){
 		//Door
 		if(coll.tag.Substring(0,4) == "Door") {

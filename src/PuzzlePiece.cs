@@ -13,6 +13,7 @@ public class PuzzlePiece : MonoBehaviour {
 
 	public enum Direction
 	{
+		eNone = 0,
 		eUp = 1,
 		eRight,
 		eDown,

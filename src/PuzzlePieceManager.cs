@@ -132,7 +132,7 @@ public class PuzzlePieceManager : MonoBehaviour
                     ty = py;
                     break;
                     default:
-                    break;
+                    continue; // eNone: no slide this round, the empty cell stays where it is
                 }
                 
                 // Slides that would leave the board are skipped, not retried, so fewer than count
