@@ -185,6 +185,10 @@ public static class Scenes {
 		Door(r9, "DoorEast", 7, 0, 4);
 		Door(r10, "DoorWest", -7, 0, 4);
 
+		// a portrait whose eyes look about, and a hint label that goes after a few seconds
+		Props_Ani_Frame eyes = Solid("portrait", r8, 6, 3, 4).AddComponent<Props_Ani_Frame>();
+		eyes.eyeRight = new Texture2D("eye_right"); eyes.eyeLeft = new Texture2D("eye_left"); eyes.eyeClose = new Texture2D("eye_close");
+
 		// close-up camera with the trophy and the item holder, away from the rooms
 		GameObject custom = Obj("customCamera", null, -50, 50, 0);
 		GameObject orbitCam = Obj("Camera", custom.transform);
@@ -217,6 +221,8 @@ public static class Scenes {
 		um.pf_naviPlayer = Host.Prefab("naviPlayer");
 		um.pf_naviPlayer.AddComponent<UISprite>().spriteName = "sp_naviPlayer";
 		um.tr_compass = Tween<TweenRotation>(Sprite("compass", ui, "sp_compass", 580, -300).gameObject, 0.3f);
+
+		Label("hint", ui, "Drag left or right to turn", 0, -250).gameObject.AddComponent<ObjectSetActive>().activeTime = 5;
 
 		// touch effects
 		um.cusor_event = Obj("cusor_event", ui);

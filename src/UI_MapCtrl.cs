@@ -342,6 +342,7 @@ public class UI_MapCtrl : MonoBehaviour
         data.RefleshMyRoom_Door();
 
         uiManager.SetPostionNavigationCube();
+        uiManager.MovePlayerPosition();
 
         mapControl.SetActive(false);
     }
