@@ -444,6 +444,7 @@ public static class Scenes {
 		if (parent != null) go.transform.parent = parent;	// keeps the world scale: set the local one as a scene does
 		go.transform.localPosition = new Vector3(x, y, z);
 		go.transform.localScale = Vector3.one;
+		go.transform.localEulerAngles = Vector3.zero;
 		return go;
 	}
 
