@@ -164,6 +164,10 @@ public static class Scenes {
 		all[5] = Level(r9, "picture", "5", "", "s5", 0, 2, true, false);
 		all[6] = Level(r9, "shelf", "6", "", "s6", 3, 2);
 		all[7] = Level(r9, "target", "7", "", "s7", 0, -2);
+		// a lamp hanging in front, inside the camera trigger: faded out while the camera is in room 9
+		GameObject lamp = Level(r9, "lamp", "13", "", "s13", 5.5f, 3.5f, false);
+		lamp.transform.localPosition = new Vector3(5.5f, 3.5f, -8);
+		lamp.GetComponent<SetObject>().isCameraHide = true;
 		all[1].GetComponent<SetObject>().obj.AddComponent<Animation>();
 		SetObject vase = all[10].GetComponent<SetObject>();
 		vase.detailView_targetPos = vase.obj.transform;

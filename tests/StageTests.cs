@@ -255,6 +255,8 @@ public class StageTests {
 			DoorCtrl door = Room(9).FindChild("DoorWest").GetComponent<DoorCtrl>();
 			Assert.True(door.isHide);
 			Assert.Equal(0f, door.renderer.material.color.a, 2);
+			GameObject lamp = Room(9).FindChild("lamp").FindChild("obj").gameObject;
+			Assert.Equal(new[] { 10f, 0f }, new[] { lamp.layer, lamp.renderer.material.color.a });
 			g.Do(East, "wait 0.5");
 			Assert.Equal("lockRed", Data.roomsInfo[9, 4]);
 			g.Do("click Slot0", East, "wait 0.5");
@@ -266,6 +268,8 @@ public class StageTests {
 			Assert.Equal(8, Data.playerRoomId);
 			Assert.False(door.isHide);
 			Assert.Equal(1f, door.renderer.material.color.a, 2);
+			Assert.Equal(new[] { 0f, 1f }, new[] { lamp.layer, lamp.renderer.material.color.a });
+			Assert.Equal("Diffuse", lamp.renderer.material.shader.name);
 		}
 	}
 
