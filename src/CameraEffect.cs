@@ -58,14 +58,6 @@ public class CameraEffect : MonoBehaviour {
 		isShake = false;
 	}
 
-	void OnDisable() {
-		if(isShake) {
-			StopAllCoroutines();
-			transform.localPosition = originPos;
-			isShake = false;
-		}
-	}
-
 	// something else (a move) placed the camera: shake round the new place
 	void Follow() {
 		if(transform.localPosition != shakePos) originPos = transform.localPosition;
