@@ -267,8 +267,8 @@ public static class Scenes {
 		um.label_chapter = Label("label_chapter", um.popup_start.transform, "", 0, 40);
 		um.label_stage = Label("label_stage", um.popup_start.transform, "", 0, -40);
 
+		Text_Pause tp = um.popup.AddComponent<Text_Pause>();	// fills the pause, clear and failed labels
 		GameObject pause = Off(Obj("popup_pause", ui));
-		Text_Pause tp = pause.AddComponent<Text_Pause>();
 		tp.lbl_resume = Label("Label", Button("Btn_Resume", pause.transform, um, "Btn_Resume", 0, 120).transform, "Resume");
 		tp.lbl_retry = Label("Label", Button("Btn_Retry", pause.transform, um, "Btn_Retry", 0, 40).transform, "Retry");
 		tp.lbl_mainMenu = Label("Label", Button("Btn_MainMenu", pause.transform, um, "Btn_MainMenu", 0, -40).transform, "Main menu");
@@ -377,6 +377,7 @@ public static class Scenes {
 		PuzzleShiftManager psm = po.AddComponent<PuzzleShiftManager>();
 		psm.puzzleCtrl = pc; psm.uiCamera = guiCam;
 		psm.objShift = Host.Prefab("Shift");
+		psm.objShift.tag = "PuzzleIntance";	// removed when the puzzle closes or clears
 		UI2DSprite ss = psm.objShift.AddComponent<UI2DSprite>();
 		ss.width = ss.height = 200;
 		psm.objShift.AddComponent<BoxCollider2D>().size = new Vector2(200, 200);
@@ -385,6 +386,7 @@ public static class Scenes {
 		shift.selectStrite.width = shift.selectStrite.height = 200;
 		shift.selectStrite.enabled = false;
 		psm.objBottomBeam = Host.Prefab("BottomBeam");
+		psm.objBottomBeam.tag = "PuzzleIntance";
 		psm.objBottomBeam.AddComponent<UISprite>().spriteName = "puzzle_order_beam";
 
 		// arrows: its UI and a 3D rig near the world origin (targets fly to world x -2..1, y 6)

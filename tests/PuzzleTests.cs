@@ -259,12 +259,16 @@ public class PuzzleTests {
 			g.Do("wait 2.5");
 			Assert.False(Ctrl.puzzles[3].activeSelf);
 			Assert.Equal(PlayManager.Mode.Seach, Mode);
+			g.Do("tap 856 504", "wait 0.5");
+			Assert.False(Ctrl.puzzles[3].activeSelf);
 		}
 	}
 
 	[Fact]
 	public void OrderClearsOnlyWhenMatchedAndSelfSwapKeepsTheBlock() {
 		using (Game g = Room9("tap 856 504", "wait 0.5")) {
+			g.Do("tap 240 360", "tap 1040 360", "wait 1.2", "click Btn_PuzzleClose", "wait 0.3", "tap 856 504", "wait 0.5");
+			Assert.Equal("123", Order());
 			g.Do("tap 240 360", "tap 240 360", "wait 1.2");
 			Assert.Equal("123", Order());
 			g.Do("tap 640 360", "tap 1040 360", "wait 1.2");

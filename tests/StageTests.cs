@@ -127,6 +127,8 @@ public class StageTests {
 			Assert.True(Puzzle(0).activeSelf);
 			Assert.Equal("", Slot(0));
 			Assert.Equal("", PM.inven_selectItemName);
+			g.Do("click Btn_PuzzleClose", "wait 0.5", Safe, "wait 0.5");
+			Assert.True(Puzzle(0).activeSelf);
 			g.Do("click Key1", "click Key2", "click Key3", "click Key4", "wait 3");
 			Assert.False(Data.allObjects[3].activeSelf);
 			Assert.Equal(PlayManager.Mode.Seach, PM.mode);
@@ -177,8 +179,11 @@ public class StageTests {
 	[Fact]
 	public void TheTrapEndsTheGame() {
 		using (Game g = Game.Stage()) {
+			GameManager.Instance.Set_Language("Korean");
 			g.Do("tap 208 216");
 			Assert.True(UI.popup_failed.activeSelf);
+			Assert.Equal("다시하기", UI.popup_failed.transform.FindChild("Btn_Retry").GetComponentInChildren<UILabel>().text);
+			Assert.Equal("메인메뉴", UI.popup_failed.transform.FindChild("Btn_MainMenu").GetComponentInChildren<UILabel>().text);
 			Assert.Equal(PlayManager.Mode.Pause, PM.mode);
 			Assert.Equal("gameOver", Snd.bgm.clip.name);
 			Assert.False(Snd.bgm.loop);
