@@ -30,9 +30,8 @@ public class Menu_ChapterButton : MonoBehaviour {
 		chapterActive.SetActive(true);
 		chapterLock.SetActive(false);
 		
-		// This sets the world position, not the local one, so the cube sits at x 0 whatever its
-		// chapter slot is; CubeAni_Off resets it locally.
-		cube.transform.position = new Vector3(0,-0.05f,0);
+		// Local, as CubeAni_Off resets it, so the cube stays in its own chapter slot.
+		cube.transform.localPosition = new Vector3(0,-0.05f,0);
 		
 		CubeAni_On();
 	}

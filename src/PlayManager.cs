@@ -159,6 +159,7 @@ public class PlayManager : MonoBehaviour {
 	public void Mode_ItemDetail() {
 		mode = Mode.DetailItem;
 		customCamera.SetActive(true);
+		mainCamera.GetComponent<CameraEffect>().Overlay(true, 0);
 		Mode_Detail_DrawItem();
 	}
 

@@ -101,6 +101,7 @@ public class MenuTests {
 			Assert.True(GM.IsActiveChapter("2"));
 			g.Do("load Menu", "wait 0.5");
 			Assert.True(Chapter("2").isActive);
+			Assert.Equal(Chapter("2").transform.position.x, Chapter("2").cube.transform.position.x, 2);
 			Assert.False(Chapter("3").isActive);
 			Swipe(-400); Swipe(-400); Swipe(-400);
 			g.Do("tap 640 360", "wait 0.5");

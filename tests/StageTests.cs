@@ -164,6 +164,8 @@ public class StageTests {
 			g.Do("click Btn_ItemDetailView");
 			Assert.Equal(PlayManager.Mode.DetailItem, PM.mode);
 			Assert.True(PM.customCamera.activeSelf && UI.detailView_item.activeSelf);
+			GameObject overlay = Cam.GetComponent<CameraEffect>().overlays[0];
+			Assert.True(overlay.activeSelf);
 			Assert.NotNull(PM.detailItem.FindChild("doorKeyRed"));
 			CameraOrbit orbit = PM.customCamera.GetComponentInChildren<CameraOrbit>();
 			Assert.True(orbit.enabled);
@@ -171,7 +173,7 @@ public class StageTests {
 			Assert.Equal(60f, orbit.transform.localEulerAngles.y, 1);
 			g.Do("click Btn_DetailViewItem_Close");
 			Assert.Equal(PlayManager.Mode.Seach, PM.mode);
-			Assert.False(PM.customCamera.activeSelf || UI.detailView_item.activeSelf || orbit.enabled);
+			Assert.False(PM.customCamera.activeSelf || UI.detailView_item.activeSelf || orbit.enabled || overlay.activeSelf);
 			Assert.Null(PM.detailItem.FindChild("doorKeyRed"));
 		}
 	}
