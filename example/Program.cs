@@ -1,4 +1,4 @@
-// The host's frame loop and input: loads the menu, then runs commands from standard input.
+// The host's frame loop and input: loads the title, then runs commands from standard input.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,7 +11,7 @@ public static class Program {
 		Scenes.Register();
 		Host.platform = RuntimePlatform.Android;	// the game's target; its store SDKs are Android ones
 		Host.SetScreen(1280, 720);
-		Host.LoadLevel("Menu");
+		Host.LoadLevel("Title");
 		Host.Run(1f);
 		Commands commands = new Commands(Console.Out);
 		string line;

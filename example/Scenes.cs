@@ -6,6 +6,7 @@ using UnityEngine;
 public static class Scenes {
 
 	public static void Register() {
+		Host.RegisterLevel("Title", TitleLevel);
 		Host.RegisterLevel("Menu", Menu);
 		Host.RegisterLevel("Loading", LoadingLevel);
 		Host.RegisterLevel("SceneEditor", Stage);
@@ -21,14 +22,32 @@ public static class Scenes {
 		return new Vector3(((cell - 1) % 6) * RoomSize, -((cell - 1) / 6) * RoomSize, 0);
 	}
 
-	// ================================================================ Menu
-	static void Menu() {
-		// Manager_Game stands for the boot scene: made once, kept across levels.
+	// Manager_Game belongs to the boot scene, Title: made once, kept across levels. The menu makes
+	// it too when it is loaded first.
+	static void ManagerGame() {
 		if (GameObject.Find("Manager_Game") == null) {
 			GameObject gm = Obj("Manager_Game");
 			gm.AddComponent<GameManager>();
 			gm.AddComponent<Text_Localize>();
 		}
+	}
+
+	// ================================================================ Title
+	static void TitleLevel() {
+		ManagerGame();
+		MainCamera(0, 0, -10, 0.6f);
+		Sound();
+		Camera uiCam;
+		Transform ui = Root(720, out uiCam).transform;
+		Title title = Obj("Title").AddComponent<Title>();
+		title.cube = Solid("cube", null, 0, 0, 0);
+		Box(title.cube, 0.6f, 0.6f, 0.6f);
+		title.lbl_touch = Label("Label", ui, "", 0, -250);
+	}
+
+	// ================================================================ Menu
+	static void Menu() {
+		ManagerGame();
 		MainCamera(0, 0, -10, 0.6f);	// 600 px a unit: only the centred chapter of the strip (1.5 apart) shows
 		Sound();
 		Camera uiCam;

@@ -92,16 +92,17 @@ public class PropTests {
 	}
 
 	[Fact]
-	public void TitleTextFollowsTheLanguage() {
-		using (Game g = new Game()) {
-			Assert.Equal("Touch Cube", Text_Localize.instance.Title_Touch());
-			foreach (string[] lang in new[] {
-				new[] { "Korean", "큐브를 터치해 주세요" }, new[] { "Japanese", "キューブをタッチしてください" },
-				new[] { "Chinese", "请点击屏幕" }, new[] { "German", "Touch Cube" } }) {
-				g.Do("click Btn_Language", "wait 0.5", "click " + lang[0], "click Btn_Close_Language", "wait 0.5");
-				Assert.Equal(lang[0], GameManager.Instance.LoadLanguage());
-				Assert.Equal(lang[1], Text_Localize.instance.Title_Touch());
-			}
+	public void TitleShowsTouchCubeInTheSavedLanguageAndItsCubeOpensTheMenu() {
+		using (Game g = new Game("Title")) {
+			GameManager.Instance.Set_Language("Korean");
+			g.Do("load Title", "wait 0.5");
+			Assert.Equal("큐브를 터치해 주세요", Game.Find<Title>().lbl_touch.text);
+			Assert.Equal("title", SoundManager.Instance.bgm.clip.name);
+			g.Do("tap 300 360", "wait 0.5");
+			Assert.Equal("Title", Host.loadedLevel);
+			g.Do("tap 640 360", "wait 0.5");
+			Assert.Equal("Menu", Host.loadedLevel);
+			Assert.Equal("menu", SoundManager.Instance.bgm.clip.name);
 		}
 	}
 }
