@@ -323,7 +323,8 @@ public static class Scenes {
 		um.mapControl = mc.mapControl = map;
 		mc.data = data; mc.uiManager = um; mc.guiCamera = guiCam;
 		mc.playMapParent = Obj("playMap", map.transform).transform;
-		mc.prefabMapPlayer = Sprite("mapPlayer", map.transform, "sp_mapPlayer", 0, 0).gameObject;
+		mc.prefabMapPlayer = Host.Prefab("MapPlayer");
+		mc.prefabMapPlayer.AddComponent<UISprite>().spriteName = "sp_mapPlayer";
 		Button("Btn_CloseMapControl", map.transform, mc, "Btn_CloseMapControl", 580, 310);
 		GameObject mcube = Host.Prefab("MapCube");
 		mcube.tag = "MapCube";

@@ -201,7 +201,7 @@ public class Menu_Manager : MonoBehaviour {
 		if ( GameManager.Instance.menuMode == GameManager.MenuMode.Chapter ) 
 		{
 			if ( Application.platform == RuntimePlatform.Android ){
-				if (Input.GetKey (KeyCode.Escape)){
+				if (Input.GetKeyDown (KeyCode.Escape)){
 					MiguSDKBilling.instance.ExitWithUI();
 					return;
 				}
@@ -221,9 +221,9 @@ public class Menu_Manager : MonoBehaviour {
 					
 					if(hit.collider)
 					{
-						// A tap opens a chapter only when release hits the same cube as the press
-						// and no slide tween is running.
-						if(isSelectReady  && selectMyChapter == hit.collider.gameObject.name) {
+						// A tap opens a chapter only when release hits the same cube as the press,
+						// that cube is the centred chapter and no slide tween is running.
+						if(isSelectReady  && selectMyChapter == hit.collider.gameObject.name && selectMyChapter == selectChapter.ToString()) {
 						
 							//선택된 챕터가 Active
 							if(hit.collider.gameObject.GetComponent<Menu_ChapterButton>().isActive == true){

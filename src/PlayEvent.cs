@@ -72,10 +72,10 @@ public class PlayEvent : MonoBehaviour {
 
 	// 다른오브젝트 활성화/비활성화
 	IEnumerator EventActive_Other(string objId, string isActive) {
-		// The loop starts at index 1, so allObjects[0] is never matched. Values other than "0" and
-		// "1" leave isActive unchanged, but the refresh still runs.
+		// The loop starts at index 1, so allObjects[0] is never matched, and empty slots are
+		// skipped. Values other than "0" and "1" leave isActive unchanged, but the refresh still runs.
 		for(int i=1; i < data.allObjects.Length; i++) {
-			if(data.allObjects[i].GetComponent<SetObject>().id == objId) {
+			if(data.allObjects[i] != null && data.allObjects[i].GetComponent<SetObject>().id == objId) {
 				if(isActive == "0") {
 					data.allObjects[i].GetComponent<SetObject>().isActive = false;
 				} else if(isActive == "1") {
@@ -89,12 +89,12 @@ public class PlayEvent : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// float.Parse uses the current culture and throws on text it cannot read, which ends this
-	/// coroutine and the rest of the event chain.
+	/// The data writes the time with a dot, so it is read the same in every culture. float.Parse
+	/// throws on text it cannot read, which ends this coroutine and the rest of the event chain.
 	/// </summary>
 	IEnumerator EventEffect_Shake(string time) {
 		yield return null;
-		float _time = float.Parse(time);
+		float _time = float.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
 		CameraEffect.Instance.Shake(_time);
 	}
 

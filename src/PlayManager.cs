@@ -82,9 +82,12 @@ public class PlayManager : MonoBehaviour {
 	}
 
 	public void RefleshObjectActive() {
-		// Index 0 is skipped, matching the other allObjects loops. Every later entry must be
-		// non-null and carry a SetObject.
+		// Index 0 is skipped, matching the other allObjects loops, and so are empty slots. Every
+		// other entry must carry a SetObject.
 		for(int i=1; i < data.allObjects.Length; i++) {
+			if(data.allObjects[i] == null) {
+				continue;
+			}
 			if(data.allObjects[i].GetComponent<SetObject>().isActive) {
 				data.allObjects[i].SetActive(true);
 			} else {

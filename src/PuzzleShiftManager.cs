@@ -108,22 +108,24 @@ public class PuzzleShiftManager : MonoBehaviour
     
     /// <summary>
     /// Swaps the two blocks' places in boardArray, then animates both. The selected block takes the
-    /// big path; the block tapped second takes the small one.
+    /// big path; the block tapped second takes the small one. The selection is taken before the
+    /// wait, so a tap during it starts a new selection.
     /// </summary>
     IEnumerator DoShift(PuzzleShift shift) {
+        PuzzleShift selected = shiftSelected;
+        shiftSelected = null;
         yield return new WaitForSeconds(0.1f);
 		SoundManager.Instance.Sfx_BtnDraw();
-        int ox = shiftSelected.ShiftIndex;
+        int ox = selected.ShiftIndex;
         int tx = shift.ShiftIndex;
         
         int tmp = boardArray[ox];
         boardArray[ox] = boardArray[tx];
         boardArray[tx] = tmp;
         
-        shift.MoveTo(ox, false);
-        shiftSelected.MoveTo(tx, true);
-        
-        shiftSelected = null;
+        if (shift != selected)
+            shift.MoveTo(ox, false);
+        selected.MoveTo(tx, true);
     }
 
 	// Update is called once per frame
@@ -142,8 +144,7 @@ public class PuzzleShiftManager : MonoBehaviour
 			        shift.SetSelected();
 			        shiftSelected = shift;
 				} else {
-			        // Tapping the selected block again swaps it with itself. A tap during the 0.1
-			        // s wait starts a second swap, which uses the same shiftSelected.
+			        // Tapping the selected block again swaps it with itself, with one move.
 			        shift.SetSelected();
 				    StartCoroutine(DoShift(shift));
 				}
@@ -152,11 +153,13 @@ public class PuzzleShiftManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Both moving blocks call this when they arrive. isComplete makes later taps do nothing, but
-	/// it does not stop a second call from also reporting the clear.
+	/// Both moving blocks call this when they arrive. isComplete makes later taps do nothing, and
+	/// a second call after the clear returns at once.
 	/// </summary>
 	public bool CheckSuccess()
     {
+        if (isComplete)
+            return true;
         bool result = true;
         
         for (int j = 0; j < totalShift; ++j) {

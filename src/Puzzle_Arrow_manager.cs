@@ -183,8 +183,8 @@ public class Puzzle_Arrow_manager : MonoBehaviour {
 		score.GetComponent<UILabel>().text = myScore +" / "+ clearScore;
 		
 		// Uses >= so a score above the goal still clears. Clear sets isClear, so later shots are
-		// refused.
-		if(myScore >= clearScore)
+		// refused and an arrow still in flight does not clear again.
+		if(myScore >= clearScore && !isClear)
 		{
 			StartCoroutine(Clear());
 		}

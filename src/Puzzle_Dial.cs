@@ -147,8 +147,9 @@ public class Puzzle_Dial : MonoBehaviour {
 			
 			oldPosition = Input.mousePosition;
 		}
-		else if(Input.GetMouseButtonUp(0)){
+		else if(Input.GetMouseButtonUp(0) && mousePress){
 			
+			// Only a release after a drag counts as a turn, so a tap changes nothing.
 			// Snaps to the nearest 36-degree detent. For example, 100 degrees gives _k=2 with a
 			// remainder of 28, which is at least 18, so it rounds up to detent 3 at 108 degrees.
 			int _key = (int)dialSprite.transform.eulerAngles.z;

@@ -111,6 +111,10 @@ public class UI_MapCtrl : MonoBehaviour
 
             cubes[i].GetComponent<UI_MapCube>().SetMyCube(data.roomsInfo[i, 1], data.roomsInfo[i, 2], data.roomsInfo[i, 3], data.roomsInfo[i, 4], data.roomsInfo[i, 5], data.roomsInfo[i, 6]);
         }
+
+        player = Instantiate(prefabMapPlayer) as GameObject;
+        player.transform.parent = playMapParent;
+        player.transform.localScale = Vector2.one;
     }
 
     public void RefleshCube()
@@ -122,10 +126,10 @@ public class UI_MapCtrl : MonoBehaviour
                 int roomId = cubes[i].GetComponent<UI_MapCube>().roomId;
                 cubes[i].GetComponent<UI_MapCube>().SetMyCube(data.roomsInfo[roomId, 1], data.roomsInfo[roomId, 2], data.roomsInfo[roomId, 3], data.roomsInfo[roomId, 4], data.roomsInfo[roomId, 5], data.roomsInfo[roomId, 6]);
 
-                // Moves the player marker object onto the cube of the room the player is in.
+                // Moves the player marker onto the cube of the room the player is in.
                 if (cubes[i].GetComponent<UI_MapCube>().roomId == data.playerRoomId)
                 {
-                    prefabMapPlayer.transform.position = cubes[i].transform.position;
+                    player.transform.position = cubes[i].transform.position;
                 }
             }                       
         }

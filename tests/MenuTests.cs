@@ -84,6 +84,11 @@ public class MenuTests {
 	[Fact]
 	public void LockedChapterOffersUnlockAndOpensOnlyWhenPaid() {
 		using (Game g = new Game()) {
+			Camera.main.orthographicSize = 1.5f;	// the neighbours show; chapter 2 at 1000 px
+			g.Do("tap 1000 360", "wait 0.5");
+			Assert.False(M.popup_unlock.activeSelf);
+			Assert.Equal(GameManager.MenuMode.Chapter, GM.menuMode);
+			Camera.main.orthographicSize = 0.6f;
 			Swipe(-400);
 			g.Do("tap 640 360", "wait 0.5");
 			Assert.True(M.popup_unlock.activeSelf);

@@ -87,7 +87,9 @@ public class PuzzleTests {
 		using (Game g = Room9("tap 424 504", "wait 0.5")) {
 			Puzzle_Dial dial = Ctrl.puzzles[1].GetComponent<Puzzle_Dial>();
 			Assert.Equal("L3R7", dial.DialKey.text);
-			g.Do("drag 540 200 756 200", "wait 1.2");
+			PlayData data = Game.Find<PlayData>();
+			data.allObjects = data.allObjects.Concat(new GameObject[1]).ToArray();	// an empty slot: active_other passes it
+			g.Do("drag 540 200 756 200", "wait 1.2", "tap 640 200");
 			Assert.Equal("Left: 3", dial.DialKey.text);
 			g.Do("drag 900 200 396 200");
 			Assert.Equal("Right: 7", dial.DialKey.text);
@@ -251,9 +253,12 @@ public class PuzzleTests {
 	public void OrderBlocks312BySwaps() {
 		using (Game g = Room9("tap 856 504", "wait 0.5")) {
 			Assert.Equal("123", Order());
-			g.Do("tap 240 360", "tap 1040 360", "wait 1.2");
+			g.Do("tap 240 360");
+			g.cmd.Tap(1040, 360);
+			g.cmd.Tap(640, 360);	// within the swap's 0.1 s wait: selects the middle block
+			g.Do("wait 1.2");
 			Assert.Equal("321", Order());
-			g.Do("tap 640 360", "tap 1040 360", "wait 1.2");
+			g.Do("tap 1040 360", "wait 1.2");
 			Assert.Equal("312", Order());
 			Assert.True(Ctrl.clear.activeSelf);
 			g.Do("wait 2.5");
@@ -341,9 +346,13 @@ public class PuzzleTests {
 			ShootUntil(g, "blue", () => Ctrl.clear.activeSelf, shots);
 			Assert.Equal("5 / 5", Score().text);
 			Assert.True(Ctrl.clear.activeSelf);
-			g.Do("wait 2.5");
+			g.Do("wait 1");
+			Game.Find<Puzzle_Arrow_manager>().Score_Plus();	// an arrow still in flight hits a blue target
+			g.Do("wait 1.5");
 			Assert.False(Ctrl.puzzles[4].activeSelf);
 			Assert.Equal(PlayManager.Mode.Seach, Mode);
+			g.Do("tap 424 504", "wait 1.5");	// the dial opens and stays open
+			Assert.True(Ctrl.puzzles[1].activeSelf);
 		}
 	}
 

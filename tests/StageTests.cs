@@ -236,6 +236,9 @@ public class StageTests {
 			g.Do("tap 424 216", "wait 1.2");
 			Assert.Equal(PlayManager.Mode.MapControl, PM.mode);
 			Assert.True(UI.mapControl.activeSelf);
+			Transform marker = Game.Find<UI_MapCtrl>().playMapParent.FindChild("MapPlayer(Clone)");
+			Vector3 room8 = Game.Obj("Room ID 8").transform.position;
+			At(room8.x, room8.y, marker.position);
 			g.Do(MapDrag(27, 0, 1), "wait 0.4");
 			Assert.Equal(new[] { 27, 0 }, new[] { Data.roomPos[21], Data.roomPos[27] });
 			At(-40, -40, Game.Obj("Room ID 27").transform.localPosition);

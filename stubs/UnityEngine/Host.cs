@@ -517,7 +517,7 @@ namespace UnityEngine
 		internal static bool held;
 		static bool wasHeld, down, up;
 		internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-		static HashSet<KeyCode> keysNow = new HashSet<KeyCode>();
+		static HashSet<KeyCode> keysNow = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
 
 		internal static void Reset()
 		{
@@ -525,6 +525,7 @@ namespace UnityEngine
 			held = wasHeld = down = up = false;
 			keys.Clear();
 			keysNow.Clear();
+			keysBefore.Clear();
 		}
 
 		internal static void BeginFrame()
@@ -532,6 +533,7 @@ namespace UnityEngine
 			down = held && !wasHeld;
 			up = !held && wasHeld;
 			wasHeld = held;
+			keysBefore = keysNow;
 			keysNow = new HashSet<KeyCode>(keys);
 		}
 
@@ -539,7 +541,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && wasHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
-		public static bool GetKey(KeyCode key) { return keysNow.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keysNow.Contains(key) && !keysBefore.Contains(key); }
 	}
 
 	public static class Application
