@@ -19,7 +19,6 @@ public class PlayEvent : MonoBehaviour {
 	private bool isAnimation = false;
 	static public bool isPuzzleComplete = false;
 	static public bool isDialogComplete = false;
-	private static Dictionary<string, int> ck;
 
 	/// <summary>
 	/// Only "state" and "dialog" rows are used at stage start; every other kind is skipped here.
