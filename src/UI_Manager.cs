@@ -145,8 +145,7 @@ public class UI_Manager : MonoBehaviour
             }
             else if (data.roomsInfo[i, 1] == "clear")
             {
-                Color32 c = new Color32( 100, 200, 200, 255);
-                naviCubes[i].GetComponent<UISprite>().color =  (Color)c;
+                naviCubes[i].GetComponent<UISprite>().color = new Color32( 100, 200, 200, 255);
             }
             else if (data.roomsInfo[i, 1] == "empty")
             {
@@ -253,9 +252,9 @@ public class UI_Manager : MonoBehaviour
     {
         // Scale factor from screen pixels to the UI root's fixed height. Example: activeHeight 720
         // on a 1080-pixel screen gives 0.667.
-        float adjustY = (float)uiRoot.activeHeight / (float)Screen.height;
-        int widthMaxOffset = (int)Mathf.Ceil((float)Screen.width * adjustY);
-        int heightMaxOffset = (int)Mathf.Ceil((float)Screen.height * adjustY); //카메라뷰 비율에 따라 그려질 크기
+        float adjustY = (float)uiRoot.activeHeight / Screen.height;
+        int widthMaxOffset = (int)Mathf.Ceil(Screen.width * adjustY);
+        int heightMaxOffset = (int)Mathf.Ceil(Screen.height * adjustY); //카메라뷰 비율에 따라 그려질 크기
 
         // Subtracting half the scaled size moves the origin from the bottom-left corner to the
         // centre. Example: mouse (960,540) on 1920x1080 with factor 0.667 maps to about (0,0).
@@ -566,9 +565,9 @@ public class UI_Manager : MonoBehaviour
 		//--------- BGM 세팅 ----------
 		int bgmLevel;
 		
-		GameObject __bootManager = GameObject.Find("Manager_Game");
+		GameObject bootManager = GameObject.Find("Manager_Game");
 
-		if (__bootManager == null)
+		if (bootManager == null)
 		{
 			bgmLevel = CryptoPlayerPrefs.GetInt("PlayStage");
 		}
