@@ -24,7 +24,7 @@ public class PuzzleShift : MonoBehaviour {
 	void Update () {
 	}
 	
-	public void SetSprite(int index, int total, int screenwidth, Sprite sprite, GameObject bbo = null) {
+	public void SetSprite(int index, int total, int screenwidth, Sprite sprite, GameObject bottomBeam = null) {
 	    UI2DSprite uiSprite = gameObject.GetComponent<UI2DSprite>();
 		boxCollider = gameObject.GetComponent<BoxCollider2D>();
 		
@@ -41,14 +41,14 @@ public class PuzzleShift : MonoBehaviour {
 		
 		// Centres slot index around x = 0. With width 720 and 6 blocks, slot 0 is at -300 and slot
 		// 5 at 300.
-		int ppt = index * shiftWidth - screenwidth / 2 + shiftWidth / 2;
+		int posX = index * shiftWidth - screenwidth / 2 + shiftWidth / 2;
 		
-		transform.localPosition = new Vector3(ppt, 0, 0);
+		transform.localPosition = new Vector3(posX, 0, 0);
 		transform.localScale = new Vector3(1, 1, 1);
 		
 		
-		if(bbo != null)
-		   bbo.transform.localPosition = new Vector3(ppt, -28, 0);
+		if(bottomBeam != null)
+		   bottomBeam.transform.localPosition = new Vector3(posX, -28, 0);
 		
 		shiftIndex = index;
 		
@@ -68,16 +68,16 @@ public class PuzzleShift : MonoBehaviour {
 	/// until then, so the block cannot be tapped while moving.
 	/// </summary>
 	public void MoveTo(int mx, bool big) {
-	    int total = mx - shiftIndex;
+	    int offset = mx - shiftIndex;
 	    
 	    if (big) { // one move big
-		    iTween.MoveTo(gameObject, iTween.Hash("x", transform.localPosition.x + total * shiftWidth, "islocal", true, "time", 0.8f,  "easetype", iTween.EaseType.easeInOutCirc, "oncomplete", "CheckSuccessBig"));
+		    iTween.MoveTo(gameObject, iTween.Hash("x", transform.localPosition.x + offset * shiftWidth, "islocal", true, "time", 0.8f,  "easetype", iTween.EaseType.easeInOutCirc, "oncomplete", "CheckSuccessBig"));
 	        iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(2,2,2), "time", 0.4f, "easetype", iTween.EaseType.linear));
 	        iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1,1,1), "time", 0.4f, "delay", 0.4f, "easetype", iTween.EaseType.linear));
             var sprite = gameObject.GetComponent<UI2DSprite>();
             ++sprite.depth;
 	    } else { // one move small
-		    iTween.MoveTo(gameObject, iTween.Hash("x", transform.localPosition.x + total * shiftWidth, "islocal", true, "time", 0.8f,  "easetype", iTween.EaseType.easeInOutCirc, "oncomplete", "CheckSuccessSmall"));
+		    iTween.MoveTo(gameObject, iTween.Hash("x", transform.localPosition.x + offset * shiftWidth, "islocal", true, "time", 0.8f,  "easetype", iTween.EaseType.easeInOutCirc, "oncomplete", "CheckSuccessSmall"));
 	        iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(0.5f,0.5f,0.5f), "time", 0.4f, "easetype", iTween.EaseType.linear));
 	        iTween.ScaleTo(gameObject, iTween.Hash("scale", new Vector3(1,1,1), "time", 0.4f, "delay", 0.4f, "easetype", iTween.EaseType.linear));
             var sprite = gameObject.GetComponent<UI2DSprite>();
