@@ -75,8 +75,8 @@ public class Puzzle_Arrow_manager : MonoBehaviour {
 	/// </summary>
 	public void Reset()
 	{
-		tempPos = new Vector3(transform.parent.position.x, transform.parent.position.y, transform.parent.position.z);
-		tempRot = new Vector3(transform.parent.eulerAngles.x, transform.parent.eulerAngles.y, transform.parent.eulerAngles.z);
+		tempPos = transform.parent.position;
+		tempRot = transform.parent.eulerAngles;
 		
 		iTween.RotateTo(gameObject.transform.parent.gameObject, iTween.Hash("x", 0, "time", 1, "easetype", iTween.EaseType.easeOutQuint));
 		iTween.MoveTo(gameObject.transform.parent.gameObject, iTween.Hash("y", 2.2, "time", 1, "easetype", iTween.EaseType.easeOutQuint));
@@ -213,25 +213,25 @@ public class Puzzle_Arrow_manager : MonoBehaviour {
 	/// </summary>
 	void On_JoystickMove(MovingJoystick move)
 	{
-		Vector3 tempPos = new Vector3(crossObject.transform.position.x, crossObject.transform.position.y, crossObject.transform.position.z);
+		Vector3 oldPos = crossObject.transform.position;
 		
 		crossObject.transform.Translate(new Vector3(move.joystickAxis.x * 0.08f, move.joystickAxis.y * 0.08f, 0));
 		
 		Ray ray = new Ray(crossObject.transform.position , crossObject.transform.forward);
 		if(!Physics.Raycast(ray))
 		{
-			crossObject.transform.position = new Vector3(tempPos.x, tempPos.y, tempPos.z);
+			crossObject.transform.position = oldPos;
 			crossObject.transform.Translate(new Vector3(0, move.joystickAxis.y * 0.08f, 0));
 			
 			ray = new Ray(crossObject.transform.position , crossObject.transform.forward);
 			if(!Physics.Raycast(ray))
 			{
-				crossObject.transform.position = new Vector3(tempPos.x, tempPos.y, tempPos.z);
+				crossObject.transform.position = oldPos;
 				crossObject.transform.Translate(new Vector3(move.joystickAxis.x * 0.08f, 0, 0));
 				ray = new Ray(crossObject.transform.position , crossObject.transform.forward);
 				if(!Physics.Raycast(ray))
 				{
-					crossObject.transform.position = new Vector3(tempPos.x, tempPos.y, tempPos.z);
+					crossObject.transform.position = oldPos;
 				}
 			}
 		}
