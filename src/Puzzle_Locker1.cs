@@ -158,7 +158,7 @@ public class Puzzle_Locker1 : MonoBehaviour {
 		case 4:
 			displayCusor.SetActive(false);
 			
-			displayNum[4].GetComponent<UISprite>().spriteName = _imageName;
+			displayNum[4].spriteName = _imageName;
 
 			myNumber = myNumber + clickNum;
 			// Set before the comparison so that key presses during the 0.3-second colour flash are
