@@ -95,11 +95,11 @@ public class Puzzle_Ctrl : MonoBehaviour {
 		
 		SoundManager.Instance.Sfx_BtnNomal();
 		
-		GameObject[] instance = GameObject.FindGameObjectsWithTag("PuzzleIntance");
+		GameObject[] puzzleInstances = GameObject.FindGameObjectsWithTag("PuzzleIntance");
 		
-		for(int i=0; i<instance.Length; i++){
+		for(int i=0; i<puzzleInstances.Length; i++){
 			
-			Destroy(instance[i]);
+			Destroy(puzzleInstances[i]);
 		}
 		
 		for(int i=0;i<puzzles.Length;i++){
@@ -139,11 +139,11 @@ public class Puzzle_Ctrl : MonoBehaviour {
 		
 		clear.SetActive(false);
 		
-		GameObject[] puzzleIntance = GameObject.FindGameObjectsWithTag("PuzzleIntance");
+		GameObject[] puzzleInstances = GameObject.FindGameObjectsWithTag("PuzzleIntance");
 		
-		for(int i=0;i<puzzleIntance.Length;i++){
+		for(int i=0;i<puzzleInstances.Length;i++){
 			
-			Destroy(puzzleIntance[i]);
+			Destroy(puzzleInstances[i]);
 		}
 		
 		for(int i=0;i<puzzles.Length;i++){
